@@ -209,7 +209,7 @@ namespace Dragon
                         XmlSerializer serializer = new XmlSerializer(typeof(Level));
                         // FileMode.Create overwrites any existing file with the same name under
                         // DragonGame.SourcePath.
-                        using (TextWriter writer = new StreamWriter(new FileStream(Path.Combine(DragonGame.SourcePath, "Levels\\" + Name + ".xml"), FileMode.Create), System.Text.Encoding.UTF8))
+                        using (TextWriter writer = new StreamWriter(new FileStream(Path.Combine(DragonGame.SourcePath, "Levels", Name + ".xml"), FileMode.Create), System.Text.Encoding.UTF8))
                         {
                                 serializer.Serialize(writer, this);
                         }

@@ -28,9 +28,7 @@ namespace Dragon
 
 			foreach (Enemy enemy in Scene.GetCollisionGroup("Enemy"))
 			{
-				// This measures the distance from the player to itself, so it is always zero and
-				// every enemy turns around.
-				if (GetDistance(InGame.Instance.Player) < PixGame.PixelScale * 100)
+				if (enemy.GetDistance(InGame.Instance.Player) < PixGame.PixelScale * 100)
 				{
 					enemy.ChangeDirection();
 				}

@@ -13,5 +13,17 @@ namespace Dragon
                 {
                         PixGame.Instance.SetGameState("LevelSelection");
                 };
+
+                /// <summary>
+                /// Names the newly opened zone and marks its popup as shown.
+                /// </summary>
+                public UnlockPopup(ZoneInfo zone)
+                        :
+                        base(zone.ZoneName + " is now unlocked!", new DialogInput[] {
+                                new DialogInput() { Text = "Continue", ButtonName = "ContinueOrBack", Action = returnToLevelSelection } })
+                {
+                        zone.RegisterShowedUnlockPopup();
+                        PixSaveState.Save();
+                }
         }
 }
