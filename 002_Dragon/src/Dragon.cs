@@ -129,7 +129,7 @@ namespace Dragon
 				DY = 0;
 			}
 
-			if (!KnockedOut && (OnGround != wasOnGround || Animation.CurrentSequence.Name == "Flap" && Animation.CurrentFrame >= 3))
+			if (!KnockedOut && (OnGround != wasOnGround && !flap || Animation.CurrentSequence.Name == "Flap" && Animation.CurrentFrame >= 3))
 			{
 				UpdateAnimation();
 			}

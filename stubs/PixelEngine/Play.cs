@@ -68,7 +68,6 @@ namespace PixelEngine
 
 		public virtual void Draw()
 		{
-			TextRenderer.Line(Image.Name + " " + (int)X + "," + (int)Y);
 		}
 	}
 
