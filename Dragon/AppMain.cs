@@ -16,8 +16,7 @@ namespace Dragon
             // The virtual size comes back through the out parameters, so the game must be
             // constructed after this call to receive it.
             psmHost.SetScreenScale( 720, 0.5f, out VirtualWidth, out VirtualHeight );
-            DragonGame theGame = new DragonGame(VirtualWidth, VirtualHeight);
-			psmHost.StartGame(theGame);
+			psmHost.StartGame(new DragonGame(VirtualWidth, VirtualHeight));
 
 			while(true)
 			{

@@ -146,8 +146,8 @@ namespace Dragon
 			shotWrapper.VerticalAlignment = EVerticalAlignment.Center;
 			// The frame wraps a 400x240 shot with an 8-pixel border scaled on each side. For
 			// example, at PixelScale 2 the width is 400 + 32 = 432.
-			shotWrapper.Width = (float)(400 + 8 * PixGame.PixelScale * 2);
-			shotWrapper.Height = (float)(240 + 8 * PixGame.PixelScale * 2);
+			shotWrapper.Width = 400 + 8 * PixGame.PixelScale * 2;
+			shotWrapper.Height = 240 + 8 * PixGame.PixelScale * 2;
 			wrapperStack.Children.Add(shotWrapper);
 
 			descriptionText = new TextBlock() { HorizontalAlignment = EHorizontalAlignment.Center };
