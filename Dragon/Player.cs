@@ -74,7 +74,7 @@ namespace Dragon
 
 			base.Update(secondsElapsed);
 
-			// Go to idle pose when not standing still
+			// Go to idle pose when standing still
 			if (!KnockedOut)
 			{
 				if (axis == 0 && OnGround && Math.Abs(DX) < PixGame.PixelScale * 10)
