@@ -6,7 +6,7 @@ using static Dragon.Tests.Harness;
 namespace Dragon.Tests
 {
 	/// <summary>
-	/// Job 14: level files, layers and collisions.
+	/// Level files, layers and collisions.
 	/// </summary>
 	public class LevelTests
 	{

@@ -5,7 +5,7 @@ using static Dragon.Tests.Harness;
 namespace Dragon.Tests
 {
 	/// <summary>
-	/// Jobs 1 to 7: the title screen and the zone selection.
+	/// The title screen and the zone selection.
 	/// </summary>
 	public class MenuTests
 	{

@@ -6,7 +6,7 @@ using static Dragon.Tests.Harness;
 namespace Dragon.Tests
 {
 	/// <summary>
-	/// Jobs 8 to 13: flying, the joust, waves, unlocking, rain and touch play.
+	/// Flying, the joust, waves, unlocking, rain and touch play.
 	/// </summary>
 	public class PlayTests
 	{
